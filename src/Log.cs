@@ -1,0 +1,46 @@
+using BepInEx.Logging;
+
+namespace Teleporter_Loot_Rarity
+{
+    internal static class Log
+    {
+        /// <summary>
+        /// Null until Init runs. Every method below assumes Init was called first and otherwise
+        /// throws NullReferenceException.
+        /// </summary>
+        internal static ManualLogSource _logSource;
+
+        /// <summary>
+        /// Called once from Awake, before any hook can log.
+        /// </summary>
+        internal static void Init(ManualLogSource logSource)
+        {
+            _logSource = logSource;
+        }
+
+        internal static void LogDebug(object data)
+        {
+            _logSource.LogDebug(data);
+        }
+        internal static void LogError(object data)
+        {
+            _logSource.LogError(data);
+        }
+        internal static void LogFatal(object data)
+        {
+            _logSource.LogFatal(data);
+        }
+        internal static void LogInfo(object data)
+        {
+            _logSource.LogInfo(data);
+        }
+        internal static void LogMessage(object data)
+        {
+            _logSource.LogMessage(data);
+        }
+        internal static void LogWarning(object data)
+        {
+            _logSource.LogWarning(data);
+        }
+    }
+}
