@@ -19,14 +19,13 @@ using RoR2.Skills;
 #pragma warning restore CS0618 // Type or member is obsolete
 [assembly: SecurityPermission(SecurityAction.RequestMinimum, SkipVerification = true)]
 
-[BepInDependency("com.bepis.r2api", BepInDependency.DependencyFlags.HardDependency)]
-
-[BepInPlugin(PluginGUID, PluginName, PluginVersion)]
-
-[R2APISubmoduleDependency(nameof(CommandHelper))]
-
 namespace Teleporter_Loot_Rarity
 {
+    [BepInDependency("com.bepis.r2api", BepInDependency.DependencyFlags.HardDependency)]
+
+    [BepInPlugin(PluginGUID, PluginName, PluginVersion)]
+
+    [R2APISubmoduleDependency(nameof(CommandHelper))]
     public class Teleporter_Loot_Rarity : BaseUnityPlugin
     {
         public const string PluginGUID = PluginAuthor + "." + PluginName;
