@@ -24,7 +24,7 @@ Chat.lines.ForEach(line => Console.WriteLine($"Chat: {line}"));
 
 public static class Host
 {
-    public static readonly ItemIndex pearl = (ItemIndex)4;
+    public static ItemIndex pearl => PickupCatalog.FindPickupIndex("ItemIndex.ShinyPearl").itemIndex;
 
     static Host()
     {
