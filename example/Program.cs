@@ -33,6 +33,7 @@ public static class Host
 
     public static BossGroup BeginStage(int players, ulong seed)
     {
+        UnityEngine.Networking.NetworkServer.active = true;
         Chat.lines.Clear();
         PickupDropletController.droplets.Clear();
         PlayerCharacterMasterController.instances.Clear();

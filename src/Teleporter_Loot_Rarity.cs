@@ -63,10 +63,14 @@ namespace Teleporter_Loot_Rarity
 
             On.RoR2.SurvivorPodController.OnPassengerExit += (orig, self, go) =>
             {
+                orig(self, go);
                 self.vehicleSeat.enabled = true;
                 self.vehicleSeat.transform.localScale *= 0.1f;
-                Chat.SimpleChatMessage msg1 = new Chat.SimpleChatMessage { baseToken = "zzz" };
-                Chat.SendBroadcastChat(msg1);
+                if (NetworkServer.active)
+                {
+                    Chat.SimpleChatMessage msg1 = new Chat.SimpleChatMessage { baseToken = "zzz" };
+                    Chat.SendBroadcastChat(msg1);
+                }
             };
 
             On.RoR2.BossGroup.OnDefeatedServer += (orig, self) =>

@@ -5,14 +5,13 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using BepInEx.Logging;
 using RoR2;
-using UnityEngine;
 
 namespace BepInEx
 {
-    public class BaseUnityPlugin : MonoBehaviour { protected ManualLogSource Logger => new(GetType().GetCustomAttribute<BepInPlugin>().Name); }
+    public class BaseUnityPlugin { protected ManualLogSource Logger => new(GetType().GetCustomAttribute<BepInPlugin>().Name); }
 
     public class BepInPlugin(string GUID, string Name, string Version) : Attribute { public string Name = Name; }
-    public class BepInDependency(string GUID, BepInDependency.DependencyFlags flags) : Attribute { public enum DependencyFlags { HardDependency = 1 } }
+    public class BepInDependency(string GUID, BepInDependency.DependencyFlags flags) : Attribute { public enum DependencyFlags { HardDependency } }
 }
 
 namespace BepInEx.Logging
@@ -48,5 +47,5 @@ namespace R2API.Utils
 
 namespace BepInEx.Configuration
 {
-    public class Placeholder { }
+    class Placeholder { }
 }

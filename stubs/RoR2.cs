@@ -7,7 +7,7 @@ using G = RoR2;
 
 namespace RoR2
 {
-    public class Run : MonoBehaviour
+    public class Run
     {
         public static Run instance;
         public int participatingPlayerCount => PlayerCharacterMasterController.instances.Count;
@@ -16,7 +16,7 @@ namespace RoR2
         public Vector3 FindSafeTeleportPosition(CharacterBody body, Transform target) => target.position;
     }
 
-    public class BossGroup : MonoBehaviour
+    public class BossGroup
     {
         public PickupDropTable dropTable;
         public float bossDropChance;
@@ -26,7 +26,6 @@ namespace RoR2
         public Xoroshiro128Plus rng;
         public int bonusRewardCount;
         public bool scaleRewardsByPlayerCount;
-        public void DropRewards() => On.RoR2.BossGroup.dropRewards(this);
         public void OnDefeatedServer() => On.RoR2.BossGroup.onDefeatedServer(this);
     }
 
@@ -72,7 +71,7 @@ namespace RoR2
         public static void SendBroadcastChat(SimpleChatMessage message) => lines.Add(string.Format(message.baseToken, message.paramTokens ?? []));
     }
 
-    public class ConCommandAttribute : System.Attribute { public string commandName, helpText; public ConVarFlags flags; }
+    public class ConCommandAttribute : Attribute { public string commandName, helpText; public ConVarFlags flags; }
     public enum ConVarFlags { None }
     public struct ConCommandArgs { }
 
@@ -83,20 +82,20 @@ namespace RoR2
         public void SubmitCmd(string cmd) => commands[cmd].Invoke(null, [new ConCommandArgs()]);
     }
 
-    public class PlayerCharacterMasterController : MonoBehaviour
+    public class PlayerCharacterMasterController
     {
         public static readonly List<PlayerCharacterMasterController> instances = [];
         public CharacterMaster master;
     }
 
-    public class CharacterMaster : MonoBehaviour
+    public class CharacterMaster
     {
         public Inventory inventory = new();
         public CharacterBody body;
         public CharacterBody GetBody() => body;
     }
 
-    public class Inventory : MonoBehaviour
+    public class Inventory
     {
         private readonly Dictionary<ItemIndex, int> counts = new();
         public void GiveItem(ItemIndex item, int count) => counts[item] = GetItemCount(item) + count;
@@ -107,7 +106,7 @@ namespace RoR2
     public class TeleporterInteraction : MonoBehaviour { public static TeleporterInteraction instance; }
     public static class TeleportHelper { public static void TeleportBody(CharacterBody body, Vector3 position) => body.transform.position = position; }
 
-    public class SurvivorPodController : MonoBehaviour
+    public class SurvivorPodController
     {
         public VehicleSeat vehicleSeat;
         public void OnPassengerExit(GameObject passenger) => On.RoR2.SurvivorPodController.onPassengerExit(this, passenger);
@@ -118,12 +117,12 @@ namespace RoR2
 
 namespace RoR2.UI
 {
-    public class Placeholder { }
+    class Placeholder { }
 }
 
 namespace RoR2.Skills
 {
-    public class Placeholder { }
+    class Placeholder { }
 }
 
 namespace On.RoR2
@@ -132,7 +131,7 @@ namespace On.RoR2
     {
         public delegate void orig_DropRewards(G.BossGroup self);
         internal static orig_DropRewards dropRewards = self => { };
-        internal static Action<G.BossGroup> onDefeatedServer = self => self.DropRewards();
+        internal static Action<G.BossGroup> onDefeatedServer = self => dropRewards(self);
         public static event Action<orig_DropRewards, G.BossGroup> DropRewards { add { var orig = dropRewards; dropRewards = self => value(orig, self); } remove { } }
         public static event Action<Action<G.BossGroup>, G.BossGroup> OnDefeatedServer { add { var orig = onDefeatedServer; onDefeatedServer = self => value(orig, self); } remove { } }
     }
@@ -152,5 +151,5 @@ namespace On.RoR2
 
 namespace On.RoR2.UI
 {
-    public class Placeholder { }
+    class Placeholder { }
 }

@@ -37,5 +37,5 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine.Events
 {
-    public class Placeholder { }
+    class Placeholder { }
 }

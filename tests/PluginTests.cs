@@ -85,6 +85,8 @@ public class PluginTests
         pod.OnPassengerExit(new());
         Assert.True(pod.vehicleSeat.enabled);
         Assert.Equal(new(.1f, .1f, .1f), pod.vehicleSeat.transform.localScale);
+        UnityEngine.Networking.NetworkServer.active = false;
+        pod.OnPassengerExit(new());
         Assert.Equal(new[] { "zzz" }, Chat.lines);
     }
 }
