@@ -128,7 +128,7 @@ namespace Teleporter_Loot_Rarity
             {
                 itemTier = Run.instance.availableTier2DropList;
             }
-            itemPickIOndex = self.rng.NextElementUniform<PickupIndex>(itemTier);
+            itemPickIOndex = self.rng.NextElementUniform(itemTier);
 
             Chat.SimpleChatMessage msg = new Chat.SimpleChatMessage
             {
@@ -145,10 +145,10 @@ namespace Teleporter_Loot_Rarity
                 num *= participatingPlayerCount;
             }
             // Spreads the drops evenly around a circle, so 6 drops sit 60 degrees apart.
-            float num2 = 360f / (float)num;
+            float num2 = 360f / num;
             // The start heading comes from UnityEngine.Random rather than the boss rng. The launch
             // is 40 up and 5 forward.
-            Vector3 vector = Quaternion.AngleAxis((float)UnityEngine.Random.Range(0, 360), Vector3.up) * (Vector3.up * 40f + Vector3.forward * 5f);
+            Vector3 vector = Quaternion.AngleAxis(UnityEngine.Random.Range(0, 360), Vector3.up) * (Vector3.up * 40f + Vector3.forward * 5f);
             Quaternion rotation = Quaternion.AngleAxis(num2, Vector3.up);
             for (int i = 0; i < num; i++)
             {
@@ -157,7 +157,7 @@ namespace Teleporter_Loot_Rarity
                 // wins over the bossDrops list.
                 if ((self.bossDrops.Count > 0 || self.bossDropTables.Count > 0) && self.rng.nextNormalizedFloat <= self.bossDropChance)
                 {
-                    pickupIndex = ((self.bossDropTables.Count <= 0) ? self.rng.NextElementUniform<PickupIndex>(self.bossDrops) : self.rng.NextElementUniform<PickupDropTable>(self.bossDropTables).GenerateDrop(self.rng));
+                    pickupIndex = self.bossDropTables.Count <= 0 ? self.rng.NextElementUniform(self.bossDrops) : self.rng.NextElementUniform(self.bossDropTables).GenerateDrop(self.rng);
                 }
                 PickupDropletController.CreatePickupDroplet(pickupIndex, self.dropPosition.position, vector);
                 vector = rotation * vector;
