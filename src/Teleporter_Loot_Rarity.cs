@@ -119,7 +119,7 @@ namespace Teleporter_Loot_Rarity
             // One roll per boss group. Above 0.9 picks rare (about 10%), above 0.65 uncommon
             // (about 25%), otherwise common. Every drop shares the chosen item.
             float upgrade = self.rng.nextNormalizedFloat;            
-            PickupIndex itemPickIOndex = PickupIndex.none;
+            PickupIndex itemPickupIndex = PickupIndex.none;
             List<PickupIndex> itemTier = Run.instance.availableTier1DropList;
             if (upgrade > .9)
             {
@@ -128,7 +128,7 @@ namespace Teleporter_Loot_Rarity
             {
                 itemTier = Run.instance.availableTier2DropList;
             }
-            itemPickIOndex = self.rng.NextElementUniform(itemTier);
+            itemPickupIndex = self.rng.NextElementUniform(itemTier);
 
             Chat.SimpleChatMessage msg = new Chat.SimpleChatMessage
             {
@@ -152,7 +152,7 @@ namespace Teleporter_Loot_Rarity
             Quaternion rotation = Quaternion.AngleAxis(num2, Vector3.up);
             for (int i = 0; i < num; i++)
             {
-                PickupIndex pickupIndex = itemPickIOndex;
+                PickupIndex pickupIndex = itemPickupIndex;
                 // Each drop rolls the boss chance on its own. A boss drop table, when one exists,
                 // wins over the bossDrops list.
                 if ((self.bossDrops.Count > 0 || self.bossDropTables.Count > 0) && self.rng.nextNormalizedFloat <= self.bossDropChance)
