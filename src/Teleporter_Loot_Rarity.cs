@@ -139,18 +139,18 @@ namespace Teleporter_Loot_Rarity
 
             // For example, one bonus reward with three players and scaling on gives (1+1)*3 = 6
             // drops.
-            int num = 1 + self.bonusRewardCount;
+            int dropCount = 1 + self.bonusRewardCount;
             if (self.scaleRewardsByPlayerCount)
             {
-                num *= participatingPlayerCount;
+                dropCount *= participatingPlayerCount;
             }
             // Spreads the drops evenly around a circle, so 6 drops sit 60 degrees apart.
-            float num2 = 360f / num;
+            float angle = 360f / dropCount;
             // The start heading comes from UnityEngine.Random rather than the boss rng. The launch
             // is 40 up and 5 forward.
-            Vector3 vector = Quaternion.AngleAxis(UnityEngine.Random.Range(0, 360), Vector3.up) * (Vector3.up * 40f + Vector3.forward * 5f);
-            Quaternion rotation = Quaternion.AngleAxis(num2, Vector3.up);
-            for (int i = 0; i < num; i++)
+            Vector3 velocity = Quaternion.AngleAxis(UnityEngine.Random.Range(0, 360), Vector3.up) * (Vector3.up * 40f + Vector3.forward * 5f);
+            Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.up);
+            for (int i = 0; i < dropCount; i++)
             {
                 PickupIndex pickupIndex = itemPickupIndex;
                 // Each drop rolls the boss chance on its own. A boss drop table, when one exists,
@@ -159,8 +159,8 @@ namespace Teleporter_Loot_Rarity
                 {
                     pickupIndex = self.bossDropTables.Count <= 0 ? self.rng.NextElementUniform(self.bossDrops) : self.rng.NextElementUniform(self.bossDropTables).GenerateDrop(self.rng);
                 }
-                PickupDropletController.CreatePickupDroplet(pickupIndex, self.dropPosition.position, vector);
-                vector = rotation * vector;
+                PickupDropletController.CreatePickupDroplet(pickupIndex, self.dropPosition.position, velocity);
+                velocity = rotation * velocity;
             }
         }
     }
