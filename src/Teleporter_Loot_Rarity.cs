@@ -68,8 +68,8 @@ namespace Teleporter_Loot_Rarity
                 self.vehicleSeat.transform.localScale *= 0.1f;
                 if (NetworkServer.active)
                 {
-                    Chat.SimpleChatMessage msg1 = new Chat.SimpleChatMessage { baseToken = "zzz" };
-                    Chat.SendBroadcastChat(msg1);
+                    Chat.SimpleChatMessage msg = new Chat.SimpleChatMessage { baseToken = "zzz" };
+                    Chat.SendBroadcastChat(msg);
                 }
             };
 
